@@ -173,6 +173,7 @@ public class GameControl : SingletonMono<GameControl>
         ui_play.Refresh_score(GameData.userData.bestScore);
         ui_play.Refresh_Lvl(GameData.userData.bestLevel);
         ui_play.txt_score_best.gameObject.SetActive(true);
+        ui_mainMenu.Load();
 
     }
     public void StartGame()
@@ -363,11 +364,10 @@ public class GameControl : SingletonMono<GameControl>
     }
     void InitGame()
     {
+        // levelbegin is set before LevelReset, so a run begins with no levels gained.
+        levelbegin = levelCur;
         LevelReset();
         ResetGameVar();
-        // levelbegin is set after LevelReset, so at game start levelCur - levelbegin is still the
-        // previous run's gap; every later LevelReset sees the real gap.
-        levelbegin = levelCur;
 
         Vector3 pos = top.position;
         pos.z = 0;

@@ -69,6 +69,7 @@ public class GameData {
 
     public static void SaveToCloud()
     {
+        GameSparksManager.Request_SaveToCloud(JsonUtility.ToJson(userData));
     }
 
     public static void Star(int value)

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class PoolInfo
+{
+    public GameObject item;
+    public int poolCount;
+}

@@ -1,0 +1,8 @@
+public enum VideoRewardType
+{
+    None,
+    Skill,
+    EndGame,
+    OneMoreLife,
+    FreeSpin
+}
