@@ -824,6 +824,7 @@ public class GameControl : SingletonMono<GameControl>
         GameData.Score(score_game);
         GameData.Save();
         isDie = false;
+        isRowEndLevel = isRowBlankLevel = isRowNewLevel = false;
         game_state = GAME_STATE.Menu;
         Physics2D.autoSimulation = true;
         GameData.Load();
