@@ -16,6 +16,7 @@ public class UI_Notify : MonoUIMenu
     {
         // Set in Start, so the static Notify calls fail if used before this object has started.
         Instance = this;
+        Init();
     }
 
     public override void Init()
