@@ -25,15 +25,7 @@ namespace GoogleMobileAds.Api
 
     public class AdSize
     {
-        public static readonly AdSize Banner = new AdSize(320, 50);
-
-        public readonly int width, height;
-
-        public AdSize(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
+        public static readonly AdSize Banner = new AdSize();
     }
 
     public enum AdPosition
@@ -58,9 +50,6 @@ namespace GoogleMobileAds.Api
         /// <summary>The banner on screen, or null.</summary>
         public static BannerView Shown;
 
-        public readonly AdSize adSize;
-        public readonly AdPosition position;
-
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdOpening;
@@ -69,8 +58,6 @@ namespace GoogleMobileAds.Api
 
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {
-            this.adSize = adSize;
-            this.position = position;
         }
 
         /// <summary>Loads the banner and shows it.</summary>
@@ -93,13 +80,11 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    /// <summary>Show of a loaded ad: opening, then closed; after that it must be loaded again.</summary>
+    /// <summary>Show of a loaded ad: closed; after that it must be loaded again.</summary>
     public class InterstitialAd
     {
         bool loaded;
 
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdClosed;
 
         public InterstitialAd(string adUnitId)
@@ -109,8 +94,6 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request)
         {
             loaded = true;
-            if (OnAdLoaded != null)
-                OnAdLoaded(this, EventArgs.Empty);
         }
 
         public bool IsLoaded()
@@ -123,8 +106,6 @@ namespace GoogleMobileAds.Api
             if (!loaded)
                 return;
             loaded = false;
-            if (OnAdOpening != null)
-                OnAdOpening(this, EventArgs.Empty);
             if (OnAdClosed != null)
                 OnAdClosed(this, EventArgs.Empty);
         }
