@@ -72,6 +72,8 @@ public class MenuTests
         saved.bestScore = 100;
         Run.Begin(saved);
         Gc.AddScore(6000);
+        // Two blocks cross the die line in the same frame: the run ends once, with one leaderboard row.
+        Run.Block(ShapeType.Normal, -3.6f, 1000);
         Run.Die();
         Assert.Contains(Game.Text("EndComment"), GlobalVar.comment_2);
         Assert.Equal("1", Game.Text("EndLevel"));

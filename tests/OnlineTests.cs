@@ -18,7 +18,6 @@ public class OnlineTests
         Assert.Equal(me.id, GameSparksManager.userID);
         Assert.Equal("Tester", me.displayName);
         Assert.Equal(me.userName, ShopAndProfileTests.Saved().gameSpark_username);
-        Assert.True(ShopAndProfileTests.Saved().isInputNameSaveToClould);
 
         int called = 0;
         StringWriter log = new StringWriter();
@@ -27,6 +26,7 @@ public class OnlineTests
         try
         {
             GameSparksManager.Request_PostScoreWorld(4, 900, () => called++);
+            Game.Frames(2);
         }
         finally
         {
@@ -38,15 +38,18 @@ public class OnlineTests
         Assert.Equal(me.id, entry.UserId);
         Assert.Equal(900, Convert.ToInt32(entry.JSONData["Score"]));
         GameSparksManager.Request_GetRank();
+        Game.Frames(1);
         Assert.Equal(1, GameSparksManager.GetRank_World());
         Assert.Equal(1, called);
 
         GameSparksManager.Request_PostScoreLastRun(300);
         GameSparksManager.Request_changename("Renamed");
+        Game.Frames(1);
         me = GS.Load().Session();
         Assert.Equal(300, me.lastScore);
         Assert.Equal("Renamed", me.displayName);
         Assert.Equal("Renamed", ShopAndProfileTests.Saved().displayName);
+        Assert.True(ShopAndProfileTests.Saved().isInputNameSaveToClould);
         Assert.Equal("Renamed", JsonUtility.FromJson<UserData>(me.jsonData).displayName);
     }
 
@@ -59,6 +62,7 @@ public class OnlineTests
         GameData.SaveToCloud();
         GameData.userData = new UserData();
         GameSparksManager.Request_LoadFromCloud();
+        Game.Frames(1);
         Assert.Equal(321, GameData.userData.star);
         Assert.Equal(77, GameData.userData.bestScore);
         Assert.Equal("Tester", GameData.userData.displayName);
@@ -74,12 +78,14 @@ public class OnlineTests
 
         GameData.userData.gameSpark_password = "wrong";
         GameSparksManager.Instance.Authentication();
+        Game.Frames(1);
         Assert.False(GameSparksManager.isLogin);
         Assert.Equal(string.Empty, GameSparksManager.userID);
         Assert.Single(GS.Load().players);
 
         GameData.userData.gameSpark_password = password;
         GameSparksManager.Instance.Authentication();
+        Game.Frames(1);
         Assert.True(GameSparksManager.isLogin);
         Assert.Equal(id, GameSparksManager.userID);
         Assert.Single(GS.Load().players);
@@ -96,6 +102,7 @@ public class OnlineTests
         GameSparksManager.Request_GetRank();
         GameSparksManager.Request_LoadFromCloud();
         GameSparksManager.Request_changename("Nobody");
+        Game.Frames(2);
         Assert.False(called);
         Assert.Null(GameSparksManager.Instance.aroundMeLeaderboardResponse);
         Assert.Equal(-1, GameSparksManager.rank_world);

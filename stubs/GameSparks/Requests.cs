@@ -6,12 +6,13 @@ using System.Text.Json;
 using GameSparks.Api.Messages;
 using GameSparks.Api.Responses;
 using GameSparks.Core;
+using UnityEngine;
 
 namespace GameSparks.Api.Requests
 {
     /// <summary>
-    /// Send answers at once: it reads the store, runs the request for the session's player (errors when
-    /// there is none, except for registration and authentication) and calls back with the response.
+    /// Send reads the store and runs the request for the session's player at once (errors when there is
+    /// none, except for registration and authentication); the callback gets the response on a later frame.
     /// </summary>
     public abstract class GSTypedRequest<TResponse> where TResponse : GSTypedResponse, new()
     {
@@ -28,7 +29,7 @@ namespace GameSparks.Api.Requests
             else
                 Run(store, player, response, json);
             response.JSONString = JsonSerializer.Serialize(json);
-            callback(response);
+            GSAnswers.Add(() => callback(response));
         }
 
         /// <summary>Does the request; fills the response and its JSON, or fails it.</summary>
@@ -39,6 +40,33 @@ namespace GameSparks.Api.Requests
             Dictionary<string, object> error = new Dictionary<string, object> { { key, value } };
             response.Errors = new GSData(error);
             json["error"] = error;
+        }
+    }
+
+    /// <summary>
+    /// Calls back with the answers on the main thread, in the order sent, from the frame after each was
+    /// sent. Made when first needed, kept across scene loads and made again when gone.
+    /// </summary>
+    public class GSAnswers : MonoBehaviour
+    {
+        static GSAnswers instance;
+        readonly Queue<(int frame, Action answer)> answers = new Queue<(int, Action)>();
+
+        internal static void Add(Action answer)
+        {
+            if (instance == null)
+            {
+                GameObject go = new GameObject("GSAnswers");
+                DontDestroyOnLoad(go);
+                instance = go.AddComponent<GSAnswers>();
+            }
+            instance.answers.Enqueue((Time.frameCount, answer));
+        }
+
+        void Update()
+        {
+            while (answers.Count > 0 && answers.Peek().frame < Time.frameCount)
+                answers.Dequeue().answer();
         }
     }
 
