@@ -80,6 +80,10 @@ public class GameSparksManager : SingletonPersistent<GameSparksManager>
                     Debug.Log("Response RegistrationResponse:" + response.UserId);
                     isLogin = true;
                     userID = response.UserId;
+                    if(isLogin == true && GameData.userData.isInputName == true && GameData.userData.isInputNameSaveToClould == false)
+                    {
+                        Request_changename(GameData.userData.displayName);
+                    }
                 }
             });
         }
@@ -100,15 +104,12 @@ public class GameSparksManager : SingletonPersistent<GameSparksManager>
                     Debug.Log("response:" + response.UserId);
                     isLogin = true;
                     userID = response.UserId;                    
+                    if(isLogin == true && GameData.userData.isInputName == true && GameData.userData.isInputNameSaveToClould == false)
+                    {
+                        Request_changename(GameData.userData.displayName);
+                    }
                 }
             });
-        }
-
-        // Runs right after the requests are sent, before any reply, so isLogin still reflects the
-        // previous session state here.
-        if(isLogin == true && GameData.userData.isInputName == true && GameData.userData.isInputNameSaveToClould == false)
-        {
-            Request_changename(GameData.userData.displayName);
         }
     }
     #region PostScore

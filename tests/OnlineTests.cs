@@ -18,6 +18,8 @@ public class OnlineTests
         Assert.Equal(me.id, GameSparksManager.userID);
         Assert.Equal("Tester", me.displayName);
         Assert.Equal(me.userName, ShopAndProfileTests.Saved().gameSpark_username);
+        Assert.True(ShopAndProfileTests.Saved().isInputNameSaveToClould);
+        Assert.Equal("Tester", JsonUtility.FromJson<UserData>(me.jsonData).displayName);
 
         int called = 0;
         StringWriter log = new StringWriter();
@@ -49,7 +51,6 @@ public class OnlineTests
         Assert.Equal(300, me.lastScore);
         Assert.Equal("Renamed", me.displayName);
         Assert.Equal("Renamed", ShopAndProfileTests.Saved().displayName);
-        Assert.True(ShopAndProfileTests.Saved().isInputNameSaveToClould);
         Assert.Equal("Renamed", JsonUtility.FromJson<UserData>(me.jsonData).displayName);
     }
 
@@ -69,7 +70,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void AWrongPasswordLeavesThePlayerLoggedOutAndTheRightOneLogsIn()
+    public void AWrongPasswordLeavesThePlayerLoggedOutAndTheRightOneLogsInAndSendsAnUnsentName()
     {
         Game.Start(Game.Profile());
         string id = GameSparksManager.userID;
@@ -84,11 +85,17 @@ public class OnlineTests
         Assert.Single(GS.Load().players);
 
         GameData.userData.gameSpark_password = password;
+        (GameData.userData.displayName, GameData.userData.isInputNameSaveToClould) = ("Olga", false);
         GameSparksManager.Instance.Authentication();
         Game.Frames(1);
         Assert.True(GameSparksManager.isLogin);
         Assert.Equal(id, GameSparksManager.userID);
         Assert.Single(GS.Load().players);
+        Game.Frames(2);
+        GS.Player me = GS.Load().Session();
+        Assert.Equal("Olga", me.displayName);
+        Assert.Equal("Olga", JsonUtility.FromJson<UserData>(me.jsonData).displayName);
+        Assert.True(ShopAndProfileTests.Saved().isInputNameSaveToClould);
     }
 
     [Fact]
