@@ -129,7 +129,10 @@ public class ShapeControl : MonoObjectGame
                 pos.x -= 0.05f;
                 pos.y -= 0.05f;
                 pos.z += 0.01f;
-                sprite_shadow.position = pos;
+                if (sprite_shadow != null)
+                {
+                    sprite_shadow.position = pos;
+                }
             }
         }
         else if (isAutoRotate)
@@ -336,7 +339,7 @@ public class ShapeControl : MonoObjectGame
     /// </summary>
     void Update()
     {
-        if (isAutoRotate)
+        if (isAutoRotate && sprite_shadow != null)
         {
             Vector3 pos = CachedTransfrom.position;
             pos.x -= 0.05f;

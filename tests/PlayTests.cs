@@ -43,6 +43,27 @@ public class PlayTests
     }
 
     [Fact]
+    public void BlockWithoutShadowTurnsAndSpins()
+    {
+        Run.Begin();
+        ShapeControl block = Run.Block(ShapeType.Normal, 2f);
+        block.sprite_shadow = null;
+        block.isRandom90Degree = true;
+        for (int i = 0; i < 8; i++)
+        {
+            block.InitShape(1, 2, ShapeType.Normal);
+        }
+        block.isRandom90Degree = false;
+        block.isAutoRotate = true;
+        var log = new System.IO.StringWriter();
+        System.IO.TextWriter stderr = System.Console.Error;
+        System.Console.SetError(log);
+        Game.Frames(1);
+        System.Console.SetError(stderr);
+        Assert.DoesNotContain("Exception", log.ToString());
+    }
+
+    [Fact]
     public void DragTurnsGunAPointThirtyFiveDegreesAPixelClampedToEighty()
     {
         Run.Begin();
