@@ -124,7 +124,9 @@ public class AdsControl : SingletonPersistent<AdsControl>
     {
         if (IsEnable == false || is_remove_ads == true)
             return;
-        // Each call replaces the previous interstitial object with a freshly loaded one.
+        // Each call destroys the previous interstitial object and replaces it with a freshly loaded one.
+        if (interstitial != null)
+            interstitial.Destroy();
         interstitial = new InterstitialAd(interstitialId);
         AdRequest request = new AdRequest.Builder().Build();
         interstitial.LoadAd(request);
@@ -168,6 +170,8 @@ public class AdsControl : SingletonPersistent<AdsControl>
         if (IsEnable == false)
             return;
         
+        if (interstitial_video != null)
+            interstitial_video.Destroy();
         interstitial_video = new InterstitialAd(interstitialId_Video);
         interstitial_video.OnAdClosed += HandleRewardBased_INT_VIDEO_Closed;
         AdRequest request = new AdRequest.Builder().Build();
