@@ -266,8 +266,8 @@ public class GameControl : SingletonMono<GameControl>
             Vector3 pos = item.CachedTransfrom.position;
             pos.y -= delta;
             item.CachedTransfrom.position = pos;
-            // Only shapes that are not alive end the run. A big star is drawn half a gap lower, so
-            // its limit is raised by that half gap.
+            // IsAlive returns isDie, so only live shapes end the run. A big star is drawn half a gap
+            // lower, so its limit is raised by that half gap.
             if (!item.IsAlive())
             {
 
@@ -275,6 +275,8 @@ public class GameControl : SingletonMono<GameControl>
                 {
                     SoundManager.Play_Die();
                     Die();
+                    // One death a frame, even when a whole row crosses the line together.
+                    return;
                 }
             }
 
