@@ -62,7 +62,7 @@ public class BallControl : MonoObjectGame
         {
             myBody.velocity = myBody.velocity.normalized * speed;
             if (myBody.velocity == Vector2.zero)
-                myBody.velocity = new Vector2(Random.Range(-1, 1), Random.Range(-1, 1)) * speed;
+                myBody.velocity = new Vector2(Random.Range(-1f, 1f), Random.Range(-1f, 1f)) * speed;
         }
     }
 
@@ -75,7 +75,7 @@ public class BallControl : MonoObjectGame
         {
             myBody.velocity = myBody.velocity.normalized * speed;
             if(myBody.velocity == Vector2.zero)
-                myBody.velocity = new Vector2(Random.Range(-1, 1), Random.Range(-1, 1)) * speed;
+                myBody.velocity = new Vector2(Random.Range(-1f, 1f), Random.Range(-1f, 1f)) * speed;
         }
 
         if (collision.transform.name == "BOT")
