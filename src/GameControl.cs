@@ -266,9 +266,9 @@ public class GameControl : SingletonMono<GameControl>
             Vector3 pos = item.CachedTransfrom.position;
             pos.y -= delta;
             item.CachedTransfrom.position = pos;
-            // IsAlive returns isDie, so only live shapes end the run. A big star is drawn half a gap
-            // lower, so its limit is raised by that half gap.
-            if (!item.IsAlive())
+            // Only live shapes end the run. A big star is drawn half a gap lower, so its limit is
+            // raised by that half gap.
+            if (!item.IsDie())
             {
 
                 if (pos.y < bot.position.y + 1f + GlobalVar.Shape_Gap_Half + (item.shapeType == ShapeType.BigStar ? GlobalVar.Shape_Gap_Half : 0))

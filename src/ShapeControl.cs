@@ -328,7 +328,7 @@ public class ShapeControl : MonoObjectGame
     /// <summary>
     /// Returns isDie as it stands.
     /// </summary>
-    public bool IsAlive()
+    public bool IsDie()
     {
         return isDie;
     }
