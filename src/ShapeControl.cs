@@ -241,7 +241,7 @@ public class ShapeControl : MonoObjectGame
 
         if (shapeType == ShapeType.Ball)
         {
-            SingletonMono<UI_BallBonus>.Instance.CreateStar(sprite_ball.transform.position, 1);
+            SingletonMono<UI_BallBonus>.Instance.CreateBall(sprite_ball.transform.position, 1);
             SoundManager.Play_shape_break();
 
         }
@@ -258,7 +258,7 @@ public class ShapeControl : MonoObjectGame
         }
         else if (shapeType == ShapeType.Bar)
         {
-            SingletonMono<UI_BarBonus>.Instance.CreateStar(sprite_bar.transform.position, 1);
+            SingletonMono<UI_BarBonus>.Instance.CreateBar(sprite_bar.transform.position, 1);
         }
         else if (shapeType == ShapeType.E_FastCanon)
         {

@@ -23,10 +23,10 @@ public class UI_BallBonus : SingletonMono<UI_BallBonus>
         // Pool is FIFO; a reused unit is reactivated before it is returned.
         if (poolList.Count > 0)
         {
-            UI_BallBonusUnit temp = poolList[0];
+            UI_BallBonusUnit unit = poolList[0];
             poolList.RemoveAt(0);
-            temp.gameObject.SetActive(true);
-            return temp;
+            unit.gameObject.SetActive(true);
+            return unit;
         }
 
         GameObject newGo = Instantiate(pfBonus, transform);
@@ -44,12 +44,12 @@ public class UI_BallBonus : SingletonMono<UI_BallBonus>
         }
     }
 
-    public void CreateStar(Vector3 wpos, int amount)
+    public void CreateBall(Vector3 wpos, int amount)
     {
-        StartCoroutine(Handle_CreateStar(wpos, amount));
+        StartCoroutine(Handle_CreateBall(wpos, amount));
     }
 
-    IEnumerator Handle_CreateStar(Vector3 wpos, int amount)
+    IEnumerator Handle_CreateBall(Vector3 wpos, int amount)
     {
         for (int i = 0; i < amount; i++)
         {

@@ -23,10 +23,10 @@ public class UI_BarBonus : SingletonMono<UI_BarBonus>
         // FIFO reuse; the unit is activated before being returned.
         if (poolList.Count > 0)
         {
-            UI_BarBonusUnit temp = poolList[0];
+            UI_BarBonusUnit unit = poolList[0];
             poolList.RemoveAt(0);
-            temp.gameObject.SetActive(true);
-            return temp;
+            unit.gameObject.SetActive(true);
+            return unit;
         }
 
         GameObject newGo = Instantiate(pfBonus, transform);
@@ -44,12 +44,12 @@ public class UI_BarBonus : SingletonMono<UI_BarBonus>
         }
     }
 
-    public void CreateStar(Vector3 wpos, int amount)
+    public void CreateBar(Vector3 wpos, int amount)
     {
-        StartCoroutine(Handle_CreateStar(wpos, amount));
+        StartCoroutine(Handle_CreateBar(wpos, amount));
     }
 
-    IEnumerator Handle_CreateStar(Vector3 wpos, int amount)
+    IEnumerator Handle_CreateBar(Vector3 wpos, int amount)
     {
         for (int i = 0; i < amount; i++)
         {
