@@ -483,7 +483,7 @@ public class GameControl : SingletonMono<GameControl>
     {
         // Score progress toward levelbegin * 5000. At levelbegin 2 with 2500 points this is 0.25.
         // It can go past 1.
-        return ((float)score_game / (float)(levelbegin * 5000));
+        return (float)score_game / (levelbegin * 5000);
     }
 
     void Create_A_Row(Vector3 pos)

@@ -286,7 +286,7 @@ public class GameSparksManager : SingletonPersistent<GameSparksManager>
                 GSData data = response.ScriptData;
 
                 //Access the JSON data inside the CloudCode response.
-                GameData.userData = (UserData)JsonUtility.FromJson<UserData>((string)data.BaseData["playerJsonData"]);
+                GameData.userData = JsonUtility.FromJson<UserData>((string)data.BaseData["playerJsonData"]);
                 
                 if (GameData.userData.isInputName == true && GameData.userData.isInputNameSaveToClould == false)
                 {

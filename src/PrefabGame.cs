@@ -86,7 +86,7 @@ public class PrefabGame : SingletonMono<PrefabGame> {
 
             for (int i = 0; i < num; i++)
             {
-                GameObject pushItem = Instantiate(pI.item, transform) as GameObject;
+                GameObject pushItem = Instantiate(pI.item, transform);
                 pushItem.name = namePool;
                 q.Enqueue(pushItem);
             }
@@ -130,7 +130,7 @@ public class PrefabGame : SingletonMono<PrefabGame> {
             }
             else
             {
-                item = Instantiate(SingletonMono<PrefabGame>.Instance.prefabDic[name], parent) as GameObject;
+                item = Instantiate(SingletonMono<PrefabGame>.Instance.prefabDic[name], parent);
                 item.name = name;
             }
 

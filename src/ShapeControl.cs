@@ -150,7 +150,7 @@ public class ShapeControl : MonoObjectGame
 
         // Ratio is capped at 1, so any hp at or above GameControl.hp_max gets the last palette
         // color.
-        float ratio = (float)hp / (float)GameControl.hp_max;
+        float ratio = (float)hp / GameControl.hp_max;
         ratio = Mathf.Min(1, ratio);
         // Example with 5 colors: ratio 0.5 gives 2.5, so index 2 and blend weight 0.5 between
         // colors 1 and 2.

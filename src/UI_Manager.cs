@@ -79,7 +79,7 @@ public class UI_Manager : SingletonMono<UI_Manager>
             if (prefab != null)
             {
                 var go = Instantiate(prefab.gameObject);
-                ui_fadeout = (UI_FadeOut) go.GetComponent<UI_FadeOut>();
+                ui_fadeout = go.GetComponent<UI_FadeOut>();
             }
         }
         ui_fadeout.Show(code);
@@ -98,7 +98,7 @@ public class UI_Manager : SingletonMono<UI_Manager>
             if (prefab != null)
             {
                 var go = Instantiate(prefab.gameObject);
-                SingletonMono<UI_Manager>.Instance.ui_waitScreen = (MonoUIMenu) go.GetComponent<MonoUIMenu>();
+                SingletonMono<UI_Manager>.Instance.ui_waitScreen = go.GetComponent<MonoUIMenu>();
                 SingletonMono<UI_Manager>.Instance.ui_waitScreen.Init();
             }
         }
@@ -122,7 +122,7 @@ public class UI_Manager : SingletonMono<UI_Manager>
             if (prefab != null)
             {
                 var go = Instantiate(prefab.gameObject);
-                ui_endGame = (UI_EndMenu) go.GetComponent<UI_EndMenu>();
+                ui_endGame = go.GetComponent<UI_EndMenu>();
             }
         }
         // Init runs before Show on every call so a reused end screen shows this round's numbers,
@@ -139,7 +139,7 @@ public class UI_Manager : SingletonMono<UI_Manager>
             if (prefab != null)
             {
                 var go = Instantiate(prefab.gameObject);
-                ui_WatchAdsToRevive = (UI_WatchAdsToRevive) go.GetComponent<UI_WatchAdsToRevive>();
+                ui_WatchAdsToRevive = go.GetComponent<UI_WatchAdsToRevive>();
             }
         }
         ui_WatchAdsToRevive.Init();
@@ -154,7 +154,7 @@ public class UI_Manager : SingletonMono<UI_Manager>
             if (prefab != null)
             {
                 var go = Instantiate(prefab.gameObject);
-                ui_pause = (UI_Pause) go.GetComponent<UI_Pause>();
+                ui_pause = go.GetComponent<UI_Pause>();
             }
         }
         // Unlike the other screens, Show comes before Init here, so the fade-in tween starts on an
@@ -171,7 +171,7 @@ public class UI_Manager : SingletonMono<UI_Manager>
             if (prefab != null)
             {
                 var go = Instantiate(prefab.gameObject);
-                ui_inputName = (UI_InputName) go.GetComponent<UI_InputName>();
+                ui_inputName = go.GetComponent<UI_InputName>();
             }
         }
         ui_inputName.Init();
@@ -186,7 +186,7 @@ public class UI_Manager : SingletonMono<UI_Manager>
             if (prefab != null)
             {
                 var go = Instantiate(prefab.gameObject);
-                ui_ShopIAP = (UI_ShopIAP) go.GetComponent<UI_ShopIAP>();
+                ui_ShopIAP = go.GetComponent<UI_ShopIAP>();
             }
         }
         // No Init call: the shop keeps whatever state it had from its previous opening.
