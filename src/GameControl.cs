@@ -298,8 +298,7 @@ public class GameControl : SingletonMono<GameControl>
             // exactly one gap apart even on long frames.
             yCur -= GlobalVar.Shape_Gap;
 
-            Vector3 pos = new Vector3();
-            pos = top.position;
+            Vector3 pos = top.position;
             pos.x = (-GlobalVar.Shape_Gap) * Mathf.Floor(GlobalVar.Collumn / 2);
             // The new row spawns one gap above top, off screen, and scrolls into view.
             pos.y += GlobalVar.Shape_Gap;
@@ -414,7 +413,7 @@ public class GameControl : SingletonMono<GameControl>
 
     void ResetGameVar()
     {
-        Physics2D.autoSimulation = true; ;
+        Physics2D.autoSimulation = true;
         isDie = false;
         isRevive = false;
         yCur = 0;

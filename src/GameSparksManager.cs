@@ -207,8 +207,6 @@ public class GameSparksManager : SingletonPersistent<GameSparksManager>
             {
                 Debug.Log("response AroundMeLeaderboardResponse..." + response.JSONString);
 
-                JSONNode json_parse = JSON.Parse(response.JSONString);
-
                 SingletonPersistent<GameSparksManager>.Instance.aroundMeLeaderboardResponse = response;
                 // get rank                
                 if (GetRank_CallBack != null)

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 public class GunBarrelControl : MonoObjectGame
@@ -61,9 +60,6 @@ public class GunBarrelControl : MonoObjectGame
 				transform.localEulerAngles = e;
 			}
 		}
-		Vector3 bp = barrel.position;
-		bp.z = -1f;
-
 		Vector3 lp = barrel.position;
 		// Steps along the barrel direction until past the top, giving a straight aim-line end for
 		// when nothing is hit.
@@ -78,7 +74,6 @@ public class GunBarrelControl : MonoObjectGame
 		int orderIndex = 2;			
 		// Caps the trace at two raycasts on layer 9, so at most one bounce is drawn.
 		int loopGuard = 2; // Ko vong vo han
-		List<Vector3> list = new List<Vector3>();
 		do
 		{			
 			loopGuard--;

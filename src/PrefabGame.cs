@@ -70,23 +70,22 @@ public class PrefabGame : SingletonMono<PrefabGame> {
     void InitPool(List<PoolInfo> list)
     {
         // For check in game
-        foreach (PoolInfo pI in list)
+        foreach (PoolInfo poolInfo in list)
         {
-            if (!prefabDic.ContainsKey(pI.item.name))
+            if (!prefabDic.ContainsKey(poolInfo.item.name))
             {
-                prefabDic.Add(pI.item.name, pI.item);
+                prefabDic.Add(poolInfo.item.name, poolInfo.item);
             }
 
-            string namePool = pI.item.name;
-            int num = pI.poolCount;
+            string namePool = poolInfo.item.name;
 
             Queue<GameObject> q = new Queue<GameObject>();
             // Two PoolInfo entries with the same item name would throw here.
             dicPool.Add(namePool, q);
 
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < poolInfo.poolCount; i++)
             {
-                GameObject pushItem = Instantiate(pI.item, transform);
+                GameObject pushItem = Instantiate(poolInfo.item, transform);
                 pushItem.name = namePool;
                 q.Enqueue(pushItem);
             }
@@ -135,9 +134,7 @@ public class PrefabGame : SingletonMono<PrefabGame> {
             }
 
             item.gameObject.SetActive(true);
-            T result = item.GetComponent<T>();                       
-            
-            return result;
+            return item.GetComponent<T>();
         }
         else
         {

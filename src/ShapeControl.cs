@@ -168,8 +168,7 @@ public class ShapeControl : MonoObjectGame
         // Fraction of the way from the previous color to the current one; on the last entry with
         // ratio 1 it reaches 1.
         float colorRatio = ratio * SingletonMono<GameControl>.Instance.BallColorList.Length - index;
-        Color c = Color.white;
-        c = curr_color * colorRatio + before_curr_color * (1f - colorRatio);
+        Color c = curr_color * colorRatio + before_curr_color * (1f - colorRatio);
         // The blend may leave alpha below 1, so it is forced opaque.
         c.a = 1f;
 

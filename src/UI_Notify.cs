@@ -35,29 +35,21 @@ public class UI_Notify : MonoUIMenu
     UI_NotifyItem CreateNotifyItem()
     {
         var go = Instantiate(pf_textNotify, transform);
-        var model = go.GetComponent<UI_NotifyItem>();
-        return model;
+        return go.GetComponent<UI_NotifyItem>();
     }
 
     UI_NotifyItem GetNotifyItem()
     {
-        UI_NotifyItem item = null;
         // Reuses the first inactive item; an item counts as free once it has been deactivated.
         foreach (var i in listItem)
         {
             if (!i.gameObject.activeInHierarchy)
             {
-                item = i;
-                return item;
+                return i;
             }
         }
-        if (item == null)
-        {
-            // Items created when all are busy are not added to listItem, so they are never reused.
-            item = CreateNotifyItem();
-        }
-
-        return item;
+        // Items created when all are busy are not added to listItem, so they are never reused.
+        return CreateNotifyItem();
     }
 
     public override void Show(bool b)
