@@ -861,7 +861,7 @@ public class GameControl : SingletonMono<GameControl>
         public Vector3 FindShapeNearPos(Vector3 pos)
     {
         Vector3 posTarget = Vector3.zero;
-        float num = float.MaxValue;
+        float distanceMin = float.MaxValue;
 
         foreach (ShapeControl item in list_Shape)
         {
@@ -875,9 +875,9 @@ public class GameControl : SingletonMono<GameControl>
                     cur -= GlobalVar.Shape_Gap_Half;
                 }
 
-                if (cur < num)
+                if (cur < distanceMin)
                 {
-                    num = cur;
+                    distanceMin = cur;
                     posTarget = item.CachedTransfrom.position;
                 }
             }

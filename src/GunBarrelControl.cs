@@ -39,10 +39,10 @@ public class GunBarrelControl : MonoObjectGame
 		}
 		if (isMouseDown)
 		{
-			Vector2 M = Input.mousePosition - mouseLast;			
+			Vector2 mouseDelta = Input.mousePosition - mouseLast;			
 			mouseLast = Input.mousePosition;
 
-			transform.Rotate(vectorRotateZ, -M.x * 0.35f);
+			transform.Rotate(vectorRotateZ, -mouseDelta.x * 0.35f);
 			// Set clip angle
 			Vector3 e = transform.localEulerAngles;
 
