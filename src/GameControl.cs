@@ -642,9 +642,9 @@ public class GameControl : SingletonMono<GameControl>
     
     void CreateShape_Effect(Vector3 pos)
     {
-        // Range(5, 9) excludes 9, so the effect type is ShapeType 5 to 8; the enum has to keep
-        // those four values in that order.
-        CreateShape((ShapeType)Random.Range(5,9), this.pfShape[0], pos, hp_min, hp_max);
+        // Range excludes its top, hence the + 1; the enum has to keep the four effects together,
+        // from E_SuperBall to E_FlashBar.
+        CreateShape((ShapeType)Random.Range((int)ShapeType.E_SuperBall, (int)ShapeType.E_FlashBar + 1), this.pfShape[0], pos, hp_min, hp_max);
     }
 
     void CreateShape_Bar(Vector3 pos)

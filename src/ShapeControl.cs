@@ -125,10 +125,7 @@ public class ShapeControl : MonoObjectGame
                 txt_hp.transform.rotation = Quaternion.identity;
 
                 // Shadow offset is set in world space so it stays down-left whatever the rotation.
-                Vector3 pos = CachedTransfrom.position;
-                pos.x -= 0.05f;
-                pos.y -= 0.05f;
-                pos.z += 0.01f;
+                Vector3 pos = CachedTransfrom.position + pos_shadow_normal;
                 if (sprite_shadow != null)
                 {
                     sprite_shadow.position = pos;
@@ -340,10 +337,7 @@ public class ShapeControl : MonoObjectGame
     {
         if (isAutoRotate && sprite_shadow != null)
         {
-            Vector3 pos = CachedTransfrom.position;
-            pos.x -= 0.05f;
-            pos.y -= 0.05f;
-            pos.z += 0.01f;
+            Vector3 pos = CachedTransfrom.position + pos_shadow_normal;
             sprite_shadow.position = pos;
         }
     }

@@ -1,5 +1,5 @@
 /// <summary>
-/// GameControl draws an effect as (ShapeType)Random.Range(5, 9), so the four E_ values stay 5 to 8.
+/// GameControl draws an effect from E_SuperBall to E_FlashBar, so the four E_ values stay together.
 /// </summary>
 public enum ShapeType
 {
