@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 1, 2, 10 and 11: the start, name entry, the end screen and pause.</summary>
+/// <summary>The start, name entry, the end screen and pause.</summary>
 public class MenuTests
 {
     static GameControl Gc => Run.Gc;

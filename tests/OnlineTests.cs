@@ -6,7 +6,7 @@ using GameSparks.RT;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 18 and 19: the online account, scores and cloud save; RT vectors.</summary>
+/// <summary>The online account, scores and cloud save; RT vectors.</summary>
 public class OnlineTests
 {
     [Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 3 to 9: a run, aiming, block bonuses, power-ups, levels, death and revive.</summary>
+/// <summary>A run, aiming, block bonuses, power-ups, levels, death and revive.</summary>
 public class PlayTests
 {
     static GameControl Gc => Run.Gc;

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 15, 16, 17, 21 and 22: sound, link, notices, restart and the wait screen.</summary>
+/// <summary>Sound, link, notices, restart and the wait screen.</summary>
 public class ServiceTests
 {
     [Fact]

@@ -5,7 +5,7 @@ using GoogleMobileAds.Api;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 12, 13, 14 and 20: upgrades, the shop, remove ads and the saved profile.</summary>
+/// <summary>Upgrades, the shop, remove ads and the saved profile.</summary>
 public class ShopAndProfileTests
 {
     /// <summary>The profile as saved in PlayerPrefs.</summary>
