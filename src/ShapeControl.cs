@@ -125,10 +125,9 @@ public class ShapeControl : MonoObjectGame
                 txt_hp.transform.rotation = Quaternion.identity;
 
                 // Shadow offset is set in world space so it stays down-left whatever the rotation.
-                Vector3 pos = CachedTransfrom.position + pos_shadow_normal;
                 if (sprite_shadow != null)
                 {
-                    sprite_shadow.position = pos;
+                    sprite_shadow.position = CachedTransfrom.position + pos_shadow_normal;
                 }
             }
         }
@@ -337,8 +336,7 @@ public class ShapeControl : MonoObjectGame
     {
         if (isAutoRotate && sprite_shadow != null)
         {
-            Vector3 pos = CachedTransfrom.position + pos_shadow_normal;
-            sprite_shadow.position = pos;
+            sprite_shadow.position = CachedTransfrom.position + pos_shadow_normal;
         }
     }
 }
